@@ -117,7 +117,7 @@ public class LifeSlider : MonoBehaviour
     /// </summary>
     /// <param name="text">显示信息的文本组件</param>
     /// <param name="time">显示的时间</param>
-    void SetTime(Text text, float time)
+    public static void SetTime(Text text, float time)
     {
         // Below one hour the text reads mm:ss, e.g. 125 seconds gives "02:05". From one hour it
         // reads hh:mm:ss, and Hours drops whole days.

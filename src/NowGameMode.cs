@@ -1,0 +1,6 @@
+public enum NowGameMode
+{
+    SandMode,
+    FreeMode,
+    LevelMode
+}
