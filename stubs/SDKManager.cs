@@ -11,14 +11,13 @@ public class SDKManager : MonoBehaviour
     /// </summary>
     public bool billingPaid = false;
 
-    float rewardAdReadyTime;
+    float rewardAdReadyTime = 1;
 
     public static SDKManager Instance()
     {
         if (single == null)
         {
             single = new GameObject("SDKManager").AddComponent<SDKManager>();
-            single.rewardAdReadyTime = Time.time + 1;
             DontDestroyOnLoad(single.gameObject);
         }
         return single;
