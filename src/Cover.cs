@@ -109,7 +109,7 @@ public class Cover : SDKComponent
         // The tip is shown once: the value 1 becomes 2 here, and no other value shows it.
         if (PlayerPrefs.GetInt("canunlock") == 1)
         {
-            GameObject tip = Instantiate(freeTipsPrefabs) as GameObject;
+            Instantiate(freeTipsPrefabs);
             PlayerPrefs.SetInt("canunlock", 2);
         }
         //Delay to update
@@ -317,7 +317,7 @@ public class Cover : SDKComponent
     }
     public void OpenInfo()
     {
-        GameObject g = (GameObject)Instantiate(Resources.Load("InfoContact"));
+        Instantiate(Resources.Load("InfoContact"));
     }
 
     /// <summary>

@@ -49,7 +49,7 @@ public class LifeSlider : MonoBehaviour
     }
     public void OnBuy()
     {
-        GameObject buy = (GameObject)Instantiate(Resources.Load("PPAddCanvas"));
+        Instantiate(Resources.Load("PPAddCanvas"));
     }
 
     /// <summary>

@@ -110,9 +110,7 @@ public class OiShowlPanel : MonoBehaviour
 
     public void FreshData()
     {
-        float lifeTime = OilAdder.GetSington().remainAddoilTime;
-
-        OilAdder.GetSington().SetTime(remainText, lifeTime);
+        OilAdder.GetSington().SetTime(remainText, OilAdder.GetSington().remainAddoilTime);
         oilPesentNum = OilAdder.GetSington().OilPesent();
         pesentText.text = string.Format("{0}%", Mathf.RoundToInt(oilPesentNum));
         pesentImage.fillAmount = oilPesentNum / 100;
@@ -222,7 +220,7 @@ public class OiShowlPanel : MonoBehaviour
     public void OnBuyOil()
     {
         if (OilAddCanvas.isForEverOil()) return;
-        GameObject buy = (GameObject)Instantiate(Resources.Load("OilAddCanvas"));
+        Instantiate(Resources.Load("OilAddCanvas"));
         if (isIngame)
         {
             oilImageUiTween.SetShow();

@@ -77,7 +77,7 @@ public class OilAddCanvas : SDKComponent
         {
             watchAdAwardPesentText.text = watchAdAwardPesent.ToString() + "%";
         }
-        realMoneyText.text = oilPrice.ToString();
+        realMoneyText.text = oilPrice;
     }
 
     void GoShop()
@@ -162,7 +162,7 @@ public class OilAddCanvas : SDKComponent
         // The expiry is stored as seconds counted from day of year plus time of day, plus 86400.
         // For example, day 10 at 3600 s stores 867600 + 86400 = 954000. This count restarts each
         // new year.
-        PlayerPrefs.SetString(OilAdder.GetSington().futureTime_24Hour_Oil.ToString(), (DateTime.Now.DayOfYear * 86400 + DateTime.Now.TimeOfDay.TotalSeconds + 86400d).ToString());
+        PlayerPrefs.SetString(OilAdder.GetSington().futureTime_24Hour_Oil, (DateTime.Now.DayOfYear * 86400 + DateTime.Now.TimeOfDay.TotalSeconds + 86400d).ToString());
         // Fills fuel to MaxOil and gives control back to the car if a game rule exists.
         OilAdder.GetSington().WatchADsdPlayerLife(Main.Sington().GetUserData().MaxOil);
         if (CarParkGameRule.single != null)
