@@ -47,7 +47,7 @@ public class OiShowlPanel : MonoBehaviour
     {
         PropertyDisplayer.SetFullValue(oilStates, Main.Sington().GetUserData().MaxOil);
 		// Every mode except level mode counts as free here.
-		isFree = ModeInfo.GetSington ().gameMode == NowGameMode.LevelMode ? false : true;
+		isFree = ModeInfo.GetSington ().gameMode != NowGameMode.LevelMode;
 
 		// Hidden panels return before registering observers, so they never react to fuel
 		// notifications.
