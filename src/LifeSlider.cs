@@ -86,7 +86,7 @@ public class LifeSlider : MonoBehaviour
             if (Add == 1 && cells[i].enabled == false)
             {
                 cells[i].enabled = true;
-                cells[i].transform.DOScale(new Vector3(1, 1, 1), 1f);
+                cells[i].transform.DOScale(Vector3.one, 1f);
                 NotificationCenter.DefaultCenter.PostNotification(this, "CheckBuyState");
                 break;
             }
@@ -94,14 +94,14 @@ public class LifeSlider : MonoBehaviour
             {
                 if (cells[cells.Length - 1].enabled == true)
                 {
-                    cells[cells.Length - 1].transform.DOScale(new Vector3(0, 0, 0), 1f);
+                    cells[cells.Length - 1].transform.DOScale(Vector3.zero, 1f);
                     cells[cells.Length - 1].enabled = false;
                     NotificationCenter.DefaultCenter.PostNotification(this, "CheckBuyState");
                     break;
                 }
                 else if (cells[i].enabled == false && i - 1 >= 0)
                 {
-                    cells[i - 1].transform.DOScale(new Vector3(0, 0, 0), 1f);
+                    cells[i - 1].transform.DOScale(Vector3.zero, 1f);
 
                     cells[i - 1].enabled = false;
                     NotificationCenter.DefaultCenter.PostNotification(this, "CheckBuyState");
